@@ -1,6 +1,11 @@
 [global::System.Serializable]
 public partial class Globals : global::UnityEngine.MonoBehaviour
 {
+    public static int CanDrag;
+    public static int CountDestroyed;
+    public static int Score;
+    public static int GameOver;
+    public static int AdCounter;
     public Globals()
     {
     }

@@ -31,6 +31,7 @@ public class GameManager : MonoBehaviour
         RemoveOnStart.SetActive(true);
         AppearOnStart.SetActive(false);
         GameOverObjects.SetActive(false);
+        Main();
     }
     public virtual void RecordTime ()
     {
@@ -110,7 +111,7 @@ public class GameManager : MonoBehaviour
     }
     public virtual void Main ()
     {
-        // Main is not a Unity message, so this repeat is set up only if something calls Main.
+        // Main is not a Unity message: Start calls it, so the timer runs from the scene's first frame.
         InvokeRepeating("RecordTime", 0, 1);
     }
 }
