@@ -341,23 +341,23 @@ public class DraggableObject : MonoBehaviour
         {
             // The prefab is loaded from Resources/Sprites/ by name; if it is not found,
             // Resources.Load returns null and Instantiate throws.
-            GameObject k = (GameObject)Instantiate(Resources.Load("Sprites/" + NameOfObjectToSpawn, typeof(GameObject)));
+            Instantiate(Resources.Load("Sprites/" + NameOfObjectToSpawn, typeof(GameObject)));
         }
         if (SpawnOnDestroy == t && SpawnInPosition == t && !SpawnAtAnotherObjectsPositions && !SpawnAtSelfPosition)
         {
-            GameObject u = (GameObject)Instantiate(Resources.Load("Sprites/" + NameOfObjectToSpawn, typeof(GameObject)));
-            u.transform.position = PositionToSpawnIn;
+            GameObject spawned = (GameObject)Instantiate(Resources.Load("Sprites/" + NameOfObjectToSpawn, typeof(GameObject)));
+            spawned.transform.position = PositionToSpawnIn;
         }
         if (SpawnOnDestroy == t && !SpawnInPosition && SpawnAtAnotherObjectsPositions == t && !SpawnAtSelfPosition)
         {
-            GameObject v = (GameObject)Instantiate(Resources.Load("Sprites/" + NameOfObjectToSpawn, typeof(GameObject)));
+            GameObject spawned = (GameObject)Instantiate(Resources.Load("Sprites/" + NameOfObjectToSpawn, typeof(GameObject)));
             // Find returns null when no active object has that name, and reading its transform
             // then throws.
-            v.transform.position = GameObject.Find(SpawnAtPosOfObjectNamed).transform.position;
+            spawned.transform.position = GameObject.Find(SpawnAtPosOfObjectNamed).transform.position;
         }
         if (SpawnOnDestroy == t && !SpawnInPosition && !SpawnAtAnotherObjectsPositions && SpawnAtSelfPosition == t)
         {
-            GameObject w = (GameObject)Instantiate(Resources.Load("Sprites/" + NameOfObjectToSpawn, typeof(GameObject)), gameObject.transform.position, Quaternion.identity);
+            Instantiate(Resources.Load("Sprites/" + NameOfObjectToSpawn, typeof(GameObject)), gameObject.transform.position, Quaternion.identity);
         }
     }
     public virtual void Main ()

@@ -1,12 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.Internal;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 [Serializable]
 public class GameManager : MonoBehaviour
 {
@@ -58,7 +53,7 @@ public class GameManager : MonoBehaviour
             RemoveOnStart.SetActive(false);
             AppearOnStart.SetActive(true);
             Globals.CanDrag = 1;
-            GameObject k = (GameObject)Instantiate(Weights[0]);
+            Instantiate(Weights[0]);
         }
         // Open prevents a second spawn coroutine from starting during the 0.4 s wait.
         if (Globals.CanDrag == 0 && Open == 0)
@@ -97,7 +92,7 @@ public class GameManager : MonoBehaviour
             // The int overload excludes the upper bound, so this picks indices 0 to 3 and Weights
             // needs at least four entries.
             Wnumber = UnityEngine.Random.Range(0, 4);
-            GameObject WeightNew = (GameObject)Instantiate(Weights[Wnumber]);
+            Instantiate(Weights[Wnumber]);
             Open = 0;
         }
     }

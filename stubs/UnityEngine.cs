@@ -348,8 +348,3 @@ namespace UnityEngine.UI
         public string text;
     }
 }
-
-namespace UnityEngine.Events { }
-namespace UnityEngine.EventSystems { }
-namespace UnityEngine.Internal { }
-namespace UnityEngine.SceneManagement { }
