@@ -250,20 +250,16 @@ public class DraggableObject : MonoBehaviour
             SpawningOnDestroy();
             UnityEngine.Object.Destroy(this.gameObject);
         }
-        string t;
-        string v;
         if (DestroyOnCollideWithTag == s)
         {
             if (PlaySoundOnAction == s)
             {
                 AudioSource.PlayClipAtPoint(SoundClip, transform.position);
             }
-            int k = 0;
             // A null tag array throws here; an empty one matches nothing.
-            for (string[] l = TriggerTagThatDestroysIt; k < l.Length; k++)
+            foreach (string tagThatDestroysIt in TriggerTagThatDestroysIt)
             {
-                t = l[k];
-                if (thing.tag == t)
+                if (thing.tag == tagThatDestroysIt)
                 {
                     if (ScorePointsWhenDestroyed == s)
                     {
@@ -290,11 +286,9 @@ public class DraggableObject : MonoBehaviour
             {
                 AudioSource.PlayClipAtPoint(SoundClip, transform.position);
             }
-            int m = 0;
-            for (string[] n = TriggerTagOfObjectToDestroy; m < n.Length; m++)
+            foreach (string tagOfObjectToDestroy in TriggerTagOfObjectToDestroy)
             {
-                v = n[m];
-                if (thing.tag == v)
+                if (thing.tag == tagOfObjectToDestroy)
                 {
                     if (DestroyingGivesPoints == s)
                     {
