@@ -1,5 +1,5 @@
 [global::System.Serializable]
-public partial class Globals : global::UnityEngine.MonoBehaviour
+public class Globals : global::UnityEngine.MonoBehaviour
 {
     public static int CanDrag;
     public static int CountDestroyed;
